@@ -72,9 +72,15 @@ namespace InvoiceUnitTest
         //TestCustomerInsert
         [Test]
         [TestCaseSource("TestCasesCustomer")]
-        public void TestCustomerInsert(string strCustomerCode, string strCustomerName)
+        public void TestCustomerInsert(string strCustomerCode, string strCustomerName, string strRefusal)
         {
             Invoice.clsCustomer cus = new Invoice.clsCustomer();
+            if (strRefusal != null)
+            {
+                Exception ex = Assert.Throws<Exception>(delegate { cus.CustomerCode = strCustomerCode; cus.CustomerName = strCustomerName; });
+                Assert.AreEqual(strRefusal, ex.Message);
+                return;
+            }
             cus.CustomerCode = strCustomerCode;
             cus.CustomerName = strCustomerName;
             cus.Add();
@@ -92,12 +98,12 @@ namespace InvoiceUnitTest
             get
             {
                 ArrayList testCases = new ArrayList();
-                // Empty code and name are inserted as they are, and the same code "001" is added
-                // twice, so Add and the lookup must cope with duplicate codes.
-                testCases.Add(new TestCaseData("", ""));
-                testCases.Add(new TestCaseData("001", ""));
-                testCases.Add(new TestCaseData("", "Ravi"));
-                testCases.Add(new TestCaseData("001", "Ravi"));
+                // An empty code or name is refused with the message given as the third value, so
+                // only "001" is added; each run adds it again, so the lookup must cope with duplicate codes.
+                testCases.Add(new TestCaseData("", "", "Customer Code is compulsory"));
+                testCases.Add(new TestCaseData("001", "", "Customer name is compulsory"));
+                testCases.Add(new TestCaseData("", "Ravi", "Customer Code is compulsory"));
+                testCases.Add(new TestCaseData("001", "Ravi", null));
 
                 foreach (TestCaseData testCase in testCases)
                 {
