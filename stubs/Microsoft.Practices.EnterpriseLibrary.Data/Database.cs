@@ -13,10 +13,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
         public static Database CreateDatabase(string name)
         {
             ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[name];
-            if (settings == null)
-            {
-                throw new ConfigurationErrorsException("No connection string named " + name + " in the configuration");
-            }
             return new Database(DbProviderFactories.GetFactory(settings.ProviderName), settings.ConnectionString);
         }
     }
