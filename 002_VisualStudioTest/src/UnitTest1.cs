@@ -81,11 +81,9 @@ namespace VisualStudioTest
             // point at the same database.
             objCust.Add();
             DataSet result = getCustomer(objCust.CustomerCode);
-            // Only the first returned row is compared, so an empty result throws instead of
-            // failing the assertion. A duplicate code from an earlier run may also match an older
-            // row.
-            Assert.AreEqual(result.Tables[0].Rows[0]["CustomerCode"], TestContext.DataRow["CustomerCode"].ToString());
-            Assert.AreEqual(result.Tables[0].Rows[0]["CustomerName"], TestContext.DataRow["CustomerName"].ToString());    
+            // Earlier rows or runs may have added the same code, so the added code and name are
+            // looked for among all the rows read back; an empty result fails the assertion.
+            Assert.IsTrue(Array.Exists(result.Tables[0].Select(), row => objCust.CustomerCode.Equals(row["CustomerCode"]) && objCust.CustomerName.Equals(row["CustomerName"])), "Customer " + objCust.CustomerCode + " " + objCust.CustomerName + " was not read back");
         }
 
         public DataSet getCustomer(string strCustomerCode)

@@ -85,11 +85,9 @@ namespace InvoiceUnitTest
             cus.CustomerName = strCustomerName;
             cus.Add();
             DataSet result = getCustomer(cus.CustomerCode);
-            // Only the first matching row is checked; if earlier runs left rows with the same
-            // code, that row may not be the one just added. An empty result throws here instead of
-            // failing the assert.
-            Assert.AreEqual(result.Tables[0].Rows[0]["CustomerCode"], cus.CustomerCode);
-            Assert.AreEqual(result.Tables[0].Rows[0]["CustomerName"], cus.CustomerName);
+            // Earlier cases or runs may have left rows with the same code, so the added code and
+            // name are looked for among all the rows read back; an empty result fails the assert.
+            Assert.That(result.Tables[0].Rows, Has.Some.Matches<DataRow>(row => cus.CustomerCode.Equals(row["CustomerCode"]) && cus.CustomerName.Equals(row["CustomerName"])));
         }
 
         //This will test for the given parameter.
@@ -99,11 +97,13 @@ namespace InvoiceUnitTest
             {
                 ArrayList testCases = new ArrayList();
                 // An empty code or name is refused with the message given as the third value, so
-                // only "001" is added; each run adds it again, so the lookup must cope with duplicate codes.
+                // only "001" is added, under two names; each run adds it again, so the lookup must cope
+                // with duplicate codes.
                 testCases.Add(new TestCaseData("", "", "Customer Code is compulsory"));
                 testCases.Add(new TestCaseData("001", "", "Customer name is compulsory"));
                 testCases.Add(new TestCaseData("", "Ravi", "Customer Code is compulsory"));
                 testCases.Add(new TestCaseData("001", "Ravi", null));
+                testCases.Add(new TestCaseData("001", "Kiran", null));
 
                 foreach (TestCaseData testCase in testCases)
                 {
