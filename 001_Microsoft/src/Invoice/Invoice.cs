@@ -52,15 +52,21 @@ namespace Invoice
          SqlConnection conn = new SqlConnection(@"Data Source=localhost;
                     Initial Catalog=Customer;Integrated Security=True;Pooling=False");
          conn.Open();
-         // The insert names no columns, so the Customer table's column order must be code then
-         // name.
-         SqlCommand cmd = new SqlCommand("Insert into Customer values(@CustomerCode,@CustomerName)", conn);
-         // The ?? fallbacks matter only when a property was never set; the setters reject empty
-         // strings, but Add can still run without them and insert empty values.
-         cmd.Parameters.AddWithValue("@CustomerCode", _strCustomerCode ?? string.Empty);
-         cmd.Parameters.AddWithValue("@CustomerName", _strCustomerName ?? string.Empty);
-         cmd.ExecuteNonQuery();
-         conn.Close();
+         try
+         {
+            // The insert names no columns, so the Customer table's column order must be code then
+            // name.
+            SqlCommand cmd = new SqlCommand("Insert into Customer values(@CustomerCode,@CustomerName)", conn);
+            // The ?? fallbacks matter only when a property was never set; the setters reject empty
+            // strings, but Add can still run without them and insert empty values.
+            cmd.Parameters.AddWithValue("@CustomerCode", _strCustomerCode ?? string.Empty);
+            cmd.Parameters.AddWithValue("@CustomerName", _strCustomerName ?? string.Empty);
+            cmd.ExecuteNonQuery();
+         }
+         finally
+         {
+            conn.Close();
+         }
       }
 }
 
