@@ -10,9 +10,9 @@ namespace Microsoft.VisualStudio.Coverage
         [System.Runtime.InteropServices.DllImport("VSCover90", EntryPoint = "VSCoverRegisterAssembly", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         [System.Security.SuppressUnmanagedCodeSecurity()]
         public static extern uint VSCoverRegisterAssembly(
-            uint p0,
-            uint[] p1,
-            string p2);
+            uint _AssemblyId,
+            uint[] _LocationTable,
+            string _ModulePath);
         public Init_a75f7bb944e7b295f780f1a35b563aa2()
         {
         }
@@ -22,10 +22,10 @@ namespace Microsoft.VisualStudio.Coverage
             // Registration with the coverage runtime happens at most once per successful call.
             if (!m_Registered)
             {
-                uint r = VSCoverRegisterAssembly(0, m_vscov, null);
+                uint ret = VSCoverRegisterAssembly(0, m_vscov, null);
                 // Any result other than all bits set (0xFFFFFFFF) counts as success; on that
                 // all-ones result the flag stays false, so the next Register call tries again.
-                m_Registered = (~r != 0u);
+                m_Registered = (~ret != 0u);
             }
         }
     }

@@ -15,10 +15,10 @@ namespace Microsoft.VisualStudio.Coverage
             // The check and set are not locked, so concurrent first calls may each register.
             if ((!Init_vsinit_cpp.m_Registered))
             {
-                uint a = Init_vsinit_cpp.VSCoverRegisterAssembly(0, Init_vsinit_cpp.m_vscov, null);
+                uint ret = Init_vsinit_cpp.VSCoverRegisterAssembly(0, Init_vsinit_cpp.m_vscov, null);
                 // The flag is set only when the result is not all bits set (0xFFFFFFFF), so a
                 // failed call leaves it false and the next Register call tries again.
-                Init_vsinit_cpp.m_Registered = (~a != 0);
+                Init_vsinit_cpp.m_Registered = (~ret != 0);
             }
         }
         
