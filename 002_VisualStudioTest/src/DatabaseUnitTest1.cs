@@ -96,20 +96,17 @@ namespace VisualStudioTest
             // Execute the pre-test script
             // 
             System.Diagnostics.Trace.WriteLineIf((testActions.PretestAction != null), "Executing pre-test script...");
-            DatabaseTestAction PretestActions = testActions.PretestAction;
             // The pre-test and post-test scripts run on the privileged context. Only the test
             // script itself runs on the execution context.
-            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, PretestActions);
+            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, testActions.PretestAction);
             // Execute the test script
             // 
             System.Diagnostics.Trace.WriteLineIf((testActions.TestAction != null), "Executing test script...");
-            DatabaseTestAction TestActions = testActions.TestAction;
-            DatabaseTestClass.TestService.Execute(ExecutionContext, PrivilegedContext, TestActions);
+            DatabaseTestClass.TestService.Execute(ExecutionContext, PrivilegedContext, testActions.TestAction);
             // Execute the post-test script
             // 
             System.Diagnostics.Trace.WriteLineIf((testActions.PosttestAction != null), "Executing post-test script...");
-            DatabaseTestAction PosttestActions = testActions.PosttestAction;
-            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, PosttestActions);
+            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, testActions.PosttestAction);
         }
 
         /// <summary>
@@ -124,20 +121,17 @@ namespace VisualStudioTest
             // Execute the pre-test script
             // 
             System.Diagnostics.Trace.WriteLineIf((testActions.PretestAction != null), "Executing pre-test script...");
-            DatabaseTestAction PretestActions = testActions.PretestAction;
-            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, PretestActions);
+            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, testActions.PretestAction);
             // Execute the test script
             // 
             System.Diagnostics.Trace.WriteLineIf((testActions.TestAction != null), "Executing test script...");
-            DatabaseTestAction TestActions = testActions.TestAction;
             // The execution context runs the script, and the privileged context is passed along as
             // well for checking the conditions.
-            DatabaseTestClass.TestService.Execute(ExecutionContext, PrivilegedContext, TestActions);
+            DatabaseTestClass.TestService.Execute(ExecutionContext, PrivilegedContext, testActions.TestAction);
             // Execute the post-test script
             // 
             System.Diagnostics.Trace.WriteLineIf((testActions.PosttestAction != null), "Executing post-test script...");
-            DatabaseTestAction PosttestActions = testActions.PosttestAction;
-            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, PosttestActions);
+            DatabaseTestClass.TestService.Execute(PrivilegedContext, PrivilegedContext, testActions.PosttestAction);
         }
 
         /// <summary>
