@@ -145,30 +145,30 @@ namespace SqlServerStandIn
         {
             byte[] name = Encoding.Unicode.GetBytes("STANDIN");
             MemoryStream info = new MemoryStream();
-            BinaryWriter i = new BinaryWriter(info);
+            BinaryWriter infoWriter = new BinaryWriter(info);
             foreach (short id in new short[] { 2, 1 })
             {
-                i.Write(id);
-                i.Write((short)name.Length);
-                i.Write(name);
+                infoWriter.Write(id);
+                infoWriter.Write((short)name.Length);
+                infoWriter.Write(name);
             }
-            i.Write(0);
+            infoWriter.Write(0);
             MemoryStream ntlm = new MemoryStream();
-            BinaryWriter n = new BinaryWriter(ntlm);
-            n.Write(Encoding.ASCII.GetBytes("NTLMSSP\0"));
-            n.Write(2);
-            n.Write((short)name.Length);
-            n.Write((short)name.Length);
-            n.Write(56);
-            n.Write(0xE2898235);
-            n.Write(Random.Shared.NextInt64());
-            n.Write(0L);
-            n.Write((short)info.Length);
-            n.Write((short)info.Length);
-            n.Write(56 + name.Length);
-            n.Write(new byte[] { 6, 1, 0xB1, 0x1D, 0, 0, 0, 15 });
-            n.Write(name);
-            n.Write(info.ToArray());
+            BinaryWriter ntlmWriter = new BinaryWriter(ntlm);
+            ntlmWriter.Write(Encoding.ASCII.GetBytes("NTLMSSP\0"));
+            ntlmWriter.Write(2);
+            ntlmWriter.Write((short)name.Length);
+            ntlmWriter.Write((short)name.Length);
+            ntlmWriter.Write(56);
+            ntlmWriter.Write(0xE2898235);
+            ntlmWriter.Write(Random.Shared.NextInt64());
+            ntlmWriter.Write(0L);
+            ntlmWriter.Write((short)info.Length);
+            ntlmWriter.Write((short)info.Length);
+            ntlmWriter.Write(56 + name.Length);
+            ntlmWriter.Write(new byte[] { 6, 1, 0xB1, 0x1D, 0, 0, 0, 15 });
+            ntlmWriter.Write(name);
+            ntlmWriter.Write(info.ToArray());
             byte[] token = Der(0xA1, Der(0x30,
                 Der(0xA0, Der(0x0A, new byte[] { 1 })),
                 Der(0xA1, Der(0x06, new byte[] { 0x2B, 6, 1, 4, 1, 0x82, 0x37, 2, 2, 0x0A })),
